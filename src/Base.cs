@@ -21,25 +21,25 @@ public class Base : MonoBehaviour {
 	// Lokalni kultura potrebna pro spravny tisk obrazovky vysledku.
 	protected CultureInfo cs = new CultureInfo("cs-CZ");
 
-	protected const int SCREEN_MENU = 0;
-	protected const int SCREEN_DRUMMER = 1;
-	protected const int SCREEN_JAM = 2;
-	protected const int SCREEN_DRUMMER_GAME = 4;
-	protected const int SCREEN_DRUMMER_RESULT = 5;
-	protected const int SCREEN_SCORE = 6;
-	protected const int SCREEN_PROFILE = 7;
-	protected const int SCREEN_OPTIONS = 8;
-	protected const int SCREEN_SCORE_DETAIL = 9;
-	protected const int SCREEN_PLAYGROUND = 10;
-	protected const int SCREEN_DRUMMER_PAUSE = 11;
-	protected const int SCREEN_JAM_PAUSE = 12;
-	protected const int SCREEN_JAM_SONG = 13;
-	protected const int SCREEN_NEWS = 14;
-	protected const int SCREEN_CONCERTS = 15;
-	protected const int SCREEN_NEW_DETAIL = 16;
-	protected const int SCREEN_OPTIONS_CITY = 17;
-	protected const int SCREEN_CONCERT_DETAIL = 18;
-	protected const int SCREEN_ABOUT = 19;
+	protected const int GAME_STATE_MENU = 0;
+	protected const int GAME_STATE_DRUMMER = 1;
+	protected const int GAME_STATE_JAM = 2;
+	protected const int GAME_STATE_DRUMMER_GAME = 4;
+	protected const int GAME_STATE_DRUMMER_RESULT = 5;
+	protected const int GAME_STATE_SCORE = 6;
+	protected const int GAME_STATE_OPTIONS_PROFILE = 7;
+	protected const int GAME_STATE_OPTIONS = 8;
+	protected const int GAME_STATE_SCORE_DETAIL = 9;
+	protected const int GAME_STATE_PLAYGROUND = 10;
+	protected const int GAME_STATE_DRUMMER_PAUSE = 11;
+	protected const int GAME_STATE_JAM_PAUSE = 12;
+	protected const int GAME_STATE_JAM_SONG = 13;
+	protected const int GAME_STATE_NEWS = 14;
+	protected const int GAME_STATE_CONCERTS = 15;
+	protected const int GAME_STATE_NEW = 16;
+	protected const int GAME_STATE_OPTIONS_CITY = 17;
+	protected const int GAME_STATE_CONCERT = 18;
+	protected const int GAME_STATE_ABOUT = 19;
 	
 	// Zakladni vyska obrazovky v portrait rezimu.	
 	protected const float BASE_PORTRAIT_HEIGHT = 1136;
@@ -74,7 +74,7 @@ public class Base : MonoBehaviour {
 	// Zjisti, jestli hrajeme nejakou hru (pokud ma hrdina pauzu, tak hru nehrajeme).	
 	protected bool IsGameVisible() {
 		// Also true on the pause, result and jam song screens, not only during active play.
-		if (State == SCREEN_DRUMMER_GAME || State == SCREEN_DRUMMER_RESULT || State == SCREEN_JAM || State == SCREEN_JAM_PAUSE || State == SCREEN_JAM_SONG || State == SCREEN_DRUMMER_PAUSE) {
+		if (State == GAME_STATE_DRUMMER_GAME || State == GAME_STATE_DRUMMER_RESULT || State == GAME_STATE_JAM || State == GAME_STATE_JAM_PAUSE || State == GAME_STATE_JAM_SONG || State == GAME_STATE_DRUMMER_PAUSE) {
 			return true;
 		} else {
 			return false;

@@ -92,7 +92,7 @@ public class Instrument : Base {
 
 		// Only types listed in PlayerInstruments score, and only in the drummer game; other hits
 		// just sound.
-		if (MainScript.PlayerInstruments.IndexOf(Type) != -1 && CameraScript.GetState() == SCREEN_DRUMMER_GAME) {
+		if (MainScript.PlayerInstruments.IndexOf(Type) != -1 && CameraScript.GetState() == GAME_STATE_DRUMMER_GAME) {
 			Instantiate(HitEffect, transform.position - transform.parent.transform.forward * EffectPosition, transform.rotation);
 			MainScript.Hit(Type);
 			HitCooldown = COOLDOWN;

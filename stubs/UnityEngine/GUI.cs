@@ -67,7 +67,7 @@ namespace UnityEngine {
 
 		// What the last pass drew, a line a control.
 		public static List<string> Drawn = new List<string>();
-		// Requests for the next pass that no control took.
+		// Requests that no control took, until the host reads them.
 		public static List<string> Unmet = new List<string>();
 
 		private static List<string> drawing = new List<string>();
@@ -101,6 +101,7 @@ namespace UnityEngine {
 		internal static void Reset() {
 			skin = null;
 			Drawn = new List<string>();
+			Unmet = new List<string>();
 			pressText = null;
 			typedText = null;
 			slideValue = null;
@@ -115,7 +116,6 @@ namespace UnityEngine {
 
 		internal static void EndPass() {
 			Drawn = drawing;
-			Unmet = new List<string>();
 			if (pressText != null) {
 				Unmet.Add("no button " + pressText + (pressNumber > 1 ? " " + pressNumber : string.Empty));
 			}

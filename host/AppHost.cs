@@ -193,7 +193,7 @@ public class AppHost {
 						notes.Add("(" + words[i] + " is not on the screen)");
 						continue;
 					}
-					touches.Add(new Touch { fingerId = touches.Count, position = point, phase = TouchPhase.Began });
+					touches.Add(new Touch { position = point, phase = TouchPhase.Began });
 				}
 				Touch(touches);
 				break;

@@ -26,6 +26,10 @@ public abstract class OnlineTest : AppTest {
 		return JsonNode.Parse(Client.GetStringAsync(Address + path).GetAwaiter().GetResult());
 	}
 
+	protected System.Net.HttpStatusCode Status(string path) {
+		return Client.GetAsync(Address + path).GetAwaiter().GetResult().StatusCode;
+	}
+
 	protected HttpResponseMessage Post(string path, params string[] fields) {
 		Dictionary<string, string> form = new Dictionary<string, string>();
 		for (int i = 0; i < fields.Length; i += 2) {

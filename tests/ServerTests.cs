@@ -14,8 +14,8 @@ public class ServerTests : OnlineTest {
 		Register("Eva", "reg-2");
 		Assert.Equal("Jan", (string)Get("/users/" + id)["name"]);
 		Assert.Equal("Eva", (string)Get("/users?$filter='platforms.registrationId' in 'reg-2'&$top=1")["name"]);
-		Assert.Equal(HttpStatusCode.NotFound, Client.GetAsync(Address + "/users/nobody").Result.StatusCode);
-		Assert.Equal(HttpStatusCode.NotFound, Client.GetAsync(Address + "/users?$filter='platforms.registrationId' in 'reg-9'&$top=1").Result.StatusCode);
+		Assert.Equal(HttpStatusCode.NotFound, Status("/users/nobody"));
+		Assert.Equal(HttpStatusCode.NotFound, Status("/users?$filter='platforms.registrationId' in 'reg-9'&$top=1"));
 	}
 
 	[Fact]

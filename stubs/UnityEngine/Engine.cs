@@ -9,6 +9,7 @@ namespace UnityEngine {
 		internal static List<GameObject> objects = new List<GameObject>();
 		internal static List<Coroutine> coroutines = new List<Coroutine>();
 		internal static List<Object> destroyQueue = new List<Object>();
+		internal static int frameCount;
 		private static bool running;
 
 		// What was logged, played or opened since the host last took it.
@@ -53,6 +54,7 @@ namespace UnityEngine {
 
 		// One frame: Start before the first Update, Update, coroutines, OnGUI, then destroys.
 		public static void Frame(float deltaTime) {
+			frameCount++;
 			Time.Advance(deltaTime);
 			foreach (MonoBehaviour behaviour in Behaviours()) {
 				if (!behaviour.started && Live(behaviour)) {
@@ -69,7 +71,8 @@ namespace UnityEngine {
 				if (coroutine.owner.destroyed || coroutine.owner.gameObject.destroyed) {
 					coroutine.done = true;
 				}
-				if (!coroutine.done && coroutine.Ready && !coroutine.done) {
+				// One started in this frame goes on from the next one.
+				if (!coroutine.done && coroutine.frame != frameCount && coroutine.Ready) {
 					coroutine.Step();
 				}
 			}
@@ -162,24 +165,21 @@ namespace UnityEngine {
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
 	public struct Touch {
-		public int fingerId;
 		public Vector2 position;
 		public Vector2 deltaPosition;
 		public TouchPhase phase;
 	}
 
-	// The host sets the input of one frame; it is cleared after that frame.
+	// The host sets the input of one frame (keys down and touches); it is cleared after that frame.
+	// The first touch also drives the mouse, as on the phone.
 	public static class Input {
 		public static readonly HashSet<KeyCode> KeysDown = new HashSet<KeyCode>();
-		public static bool MouseDown;
-		public static bool MouseUp;
-		public static bool MouseHeld;
-		public static Vector3 MousePoint;
 		public static Touch[] touches = new Touch[0];
+		private static Vector3 lastPosition;
 
 		public static int touchCount { get { return touches.Length; } }
 
-		public static Vector3 mousePosition { get { return touchCount > 0 ? (Vector3)touches[0].position : MousePoint; } }
+		public static Vector3 mousePosition { get { return touchCount > 0 ? lastPosition = touches[0].position : lastPosition; } }
 
 		public static Touch GetTouch(int index) {
 			return touches[index];
@@ -189,22 +189,20 @@ namespace UnityEngine {
 			return KeysDown.Contains(key);
 		}
 
-		// A single touch also drives the mouse, as on the phone.
 		public static bool GetMouseButtonDown(int button) {
-			return button == 0 && (MouseDown || (touchCount > 0 && touches[0].phase == TouchPhase.Began));
+			return button == 0 && touchCount > 0 && touches[0].phase == TouchPhase.Began;
 		}
 
 		public static bool GetMouseButtonUp(int button) {
-			return button == 0 && (MouseUp || (touchCount > 0 && touches[0].phase == TouchPhase.Ended));
+			return button == 0 && touchCount > 0 && touches[0].phase == TouchPhase.Ended;
 		}
 
 		public static bool GetMouseButton(int button) {
-			return button == 0 && (MouseHeld || GetMouseButtonDown(0) || (touchCount > 0 && touches[0].phase != TouchPhase.Ended));
+			return button == 0 && touchCount > 0 && touches[0].phase != TouchPhase.Ended;
 		}
 
 		internal static void Clear() {
 			KeysDown.Clear();
-			MouseDown = MouseUp = MouseHeld = false;
 			touches = new Touch[0];
 		}
 	}

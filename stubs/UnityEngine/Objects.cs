@@ -10,10 +10,7 @@ namespace UnityEngine {
 		internal bool destroyed;
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
-			GameObject source = original as GameObject;
-			if (source == null) {
-				source = ((Component)original).gameObject;
-			}
+			GameObject source = (GameObject)original;
 			GameObject clone = new GameObject(source.name + "(Clone)");
 			clone.tag = source.tag;
 			clone.activeSelf = source.activeSelf;
@@ -29,9 +26,6 @@ namespace UnityEngine {
 			}
 			foreach (Component component in clone.components) {
 				Engine.Created(component);
-			}
-			if (original is Component) {
-				return clone.GetComponent(original.GetType());
 			}
 			return clone;
 		}
@@ -53,10 +47,6 @@ namespace UnityEngine {
 
 		public static bool operator !=(Object left, Object right) {
 			return !(left == right);
-		}
-
-		public static implicit operator bool(Object obj) {
-			return obj != null;
 		}
 
 		public override bool Equals(object other) {
@@ -177,6 +167,7 @@ namespace UnityEngine {
 		internal readonly IEnumerator routine;
 		internal object current;
 		internal bool done;
+		internal readonly int frame = Engine.frameCount;
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine) {
 			this.owner = owner;

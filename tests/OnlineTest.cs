@@ -26,20 +26,12 @@ public abstract class OnlineTest : AppTest {
 		return JsonNode.Parse(Client.GetStringAsync(Address + path).GetAwaiter().GetResult());
 	}
 
-	protected System.Net.HttpStatusCode Status(string path) {
-		return Client.GetAsync(Address + path).GetAwaiter().GetResult().StatusCode;
-	}
-
 	protected HttpResponseMessage Post(string path, params string[] fields) {
 		Dictionary<string, string> form = new Dictionary<string, string>();
 		for (int i = 0; i < fields.Length; i += 2) {
 			form[fields[i]] = fields[i + 1];
 		}
 		return Client.PostAsync(Address + path, new FormUrlEncodedContent(form)).GetAwaiter().GetResult();
-	}
-
-	protected JsonNode PostJson(string path, params string[] fields) {
-		return JsonNode.Parse(Post(path, fields).Content.ReadAsStringAsync().GetAwaiter().GetResult());
 	}
 
 	public override void Dispose() {

@@ -65,7 +65,6 @@ public class Instrument : Base {
 			// Example: WhispererTime 2, latency 0.5, Bpm 120 gives 2.5 * 0.6 = 1.5 units ahead
 			// along the parent's forward.
 			DistanceCoeficient = (MainScript.Song.WhispererTime + MainScript.SongPlayingLatency) * (MainScript.Song.Bpm / 200f);
-			Instantiate(Whisperer, transform.position + transform.parent.transform.forward * DistanceCoeficient, transform.rotation);
 
             GameObject gameObj = Instantiate(Whisperer, transform.position + transform.parent.transform.forward * DistanceCoeficient, transform.rotation) as GameObject;
             Whisperer gameObjWhisperer = gameObj.gameObject.GetComponent<Whisperer>();

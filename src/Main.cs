@@ -237,7 +237,7 @@ public class Main : Base
 
 			if(Time.timeSinceLevelLoad - StartTime > this.Song.Source.length){
 				SongStarted = false;
-				this.Song.Score = Score;
+				this.Song.Score = ScoreBuffer;
 				this.Song.HitsInARow = MaxHitsInARow;
 				float count = 0;
 				float failed = 0;
@@ -251,8 +251,8 @@ public class Main : Base
 					}
 				}
 				
-				// If the song has no player hits, count is 0 and the division gives NaN.
-				this.Song.Accuracy = Mathf.Round(((count - failed) / count) * 100);
+				// A song with no player hits has none failed: its accuracy is 100.
+				this.Song.Accuracy = count > 0 ? Mathf.Round(((count - failed) / count) * 100) : 100f;
 				CameraScript.ResetCamera();
 				CameraScript.SetState(5);
 				PlayVoice(this.Song.Accuracy);

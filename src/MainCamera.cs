@@ -791,7 +791,7 @@ public class MainCamera : Base {
             // The scroll area ends 275 units above the bottom, which leaves room for the "more
             // information" button at y = 962.
             GUILayout.BeginArea(new Rect(0, CalcSize(100f), Screen.width, Screen.height - CalcSize(275f)));
-            ScrollVector = GUILayout.BeginScrollView(ScrollVector, GUILayout.Width(Screen.width), GUILayout.Height(Screen.height - CalcSize(100f)));
+            ScrollVector = GUILayout.BeginScrollView(ScrollVector, GUILayout.Width(Screen.width), GUILayout.Height(Screen.height - CalcSize(275f)));
             GUILayout.Label("\uE616", "menuIcon");
             GUILayout.Label(NewItem["header"].str.ToUpper(), "menuTitle");
             DateTime NewDate = DateTime.ParseExact(NewItem["date"].str, "yyyy-MM-dd", cs);
@@ -2767,7 +2767,7 @@ public class MainCamera : Base {
         yield return result;
         if (result.error == null)
         {
-            NewsItems = new JSONObject(Regex.Unescape(result.text), -2, false, false);
+            NewsItems = new JSONObject(result.text, -2, false, false);
         }
     }
     //================================
@@ -2791,7 +2791,7 @@ public class MainCamera : Base {
         yield return result;
         if (result.error == null)
         {
-            ConcertsItems = new JSONObject(Regex.Unescape(result.text), -2, false, false);
+            ConcertsItems = new JSONObject(result.text, -2, false, false);
         }
     }
 }

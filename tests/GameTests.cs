@@ -32,10 +32,10 @@ public class GameTests : AppTest {
 
 		Assert.DoesNotContain("play: Rozjezd", Run("wait 1.2"));
 		Assert.True(Camera.main.transform.position.z > 4f);
-		// Two markers for the first kick, one of them growing from nothing, flying to the kick.
+		// One marker for the first kick, growing from nothing, flying to the kick.
 		GameObject[] markers = Markers;
-		Assert.Equal(2, markers.Length);
-		Assert.Contains(markers, marker => marker.transform.localScale.x < 0.2f);
+		Assert.Single(markers);
+		Assert.True(markers[0].transform.localScale.x < 0.2f);
 		Vector3 kick = GameObject.Find("Kick").transform.position;
 		float distance = Vector3.Distance(markers[0].transform.position, kick);
 		Assert.InRange(distance, 0.1f, 1.26f);
@@ -43,8 +43,8 @@ public class GameTests : AppTest {
 		Assert.Contains("play: Rozjezd", Run("wait 1.96"));
 		// Back from its turn, the camera glides from Starter toward Holder.
 		Assert.InRange(Vector3.Distance(Camera.main.transform.position, GameObject.Find("Holder").transform.position), 2f, 2.5f);
-		// The first kick's markers are gone on arrival; those of the next four notes are on their way.
-		Assert.Equal(8, Markers.Length);
+		// The first kick's marker is gone on arrival; those of the next four notes are on their way.
+		Assert.Equal(4, Markers.Length);
 		Assert.DoesNotContain(markers[0], Markers);
 		Assert.InRange(Camera.main.fieldOfView, 60f, 79f);
 		Run("wait 6");
@@ -100,7 +100,7 @@ public class GameTests : AppTest {
 		}
 		string screen = Run("wait 2");
 		Song song = Host.MainScript.Song;
-		Assert.InRange(song.Score, Private("ScoreBuffer"), Private("ScoreBuffer") + 200f);
+		Assert.Equal(Private("ScoreBuffer"), song.Score);
 		Assert.Contains("label \"SCORE\" (songTitle)\nlabel \"" + song.Score + "\" (songTime)", screen);
 		Assert.Contains("label \"PŘESNOST\" (songTitle)\nlabel \"100%\" (songTime)", screen);
 		Assert.Contains("label \"NEPŘERUŠENO\" (songTitle)\nlabel \"7\" (songTime)", screen);

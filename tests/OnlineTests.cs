@@ -49,7 +49,7 @@ public class OnlineTests : OnlineTest {
 
 		screen = Run("tap 20.11.2026");
 		Assert.Contains("label \"NOVINKA\"", screen);
-		Assert.Contains("label \"Album má dvanáct písní a nahrávalo se celé léto.\" (placeName)", screen);
+		Assert.Contains("label \"Album \"Zima\" má dvanáct písní a nahrávalo se celé léto.\" (placeName)", screen);
 		Assert.Contains("open: http://www.band.example/novinky/album", Run("tap buttonBackground"));
 		Assert.DoesNotContain("open:", Run("key Escape", "tap NOVÝ BUBENÍK", "tap buttonBackground"));
 	}
@@ -57,7 +57,7 @@ public class OnlineTests : OnlineTest {
 	[Fact]
 	public void MyPlacesListsOnlyConcertsWithinTheRangeOfTheChosenCity() {
 		StartNamed();
-		Assert.Contains("OSTRAVA, BARRÁK", Run("tap concerts"));
+		Assert.Contains("button \"OSTRAVA, KLUB \"BARRÁK\"\" (menuTitle)", Run("tap concerts"));
 		Run("toolbar 1", "tap MĚSTO - BENEŠOV", "slide 60", "tap HLAVNÍ MĚSTO PRAHA");
 		string screen = Run("toolbar 0", "toolbar 1");
 		Assert.Contains("button \"PRAHA, LUCERNA\" (menuTitle)", screen);

@@ -4,7 +4,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Net.Mail;
-using System.Text.RegularExpressions;
 
 
 public class MainCamera : Base {

@@ -49,8 +49,8 @@ public class Instrument : Base {
 		// Keeps falling below zero; only its sign is used.
 		HitCooldown -= Time.deltaTime;
 		
-		// State 4 is the drummer game screen. Pieces without a renderer are skipped.
-		if (CameraScript.GetState() == 4 && gameObject.renderer != null) {
+		// Pieces without a renderer are skipped.
+		if (CameraScript.GetState() == GAME_STATE_DRUMMER_GAME && gameObject.renderer != null) {
 			if (HitCooldown > 0) {
 				gameObject.renderer.material.color = new Color(1.0f, 1.0f, 0.5f);			
 			} else {

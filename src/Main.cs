@@ -211,9 +211,8 @@ public class Main : Base
 
 	protected override void Update () {
 		base.Update ();
-		// State 4 is the playing state in which misses are checked and the end of the song is
-		// detected.
-		if (CameraScript.GetState () == 4 && SongStarted) {
+		// Misses are checked and the end of the song is detected only while the game is played.
+		if (CameraScript.GetState () == GAME_STATE_DRUMMER_GAME && SongStarted) {
 			if(ScoreBuffer > Score){
 				// Displayed score counts up toward ScoreBuffer at 10000 points per second, rounded
 				// each frame; it may overshoot the buffer by up to one frame's step.
@@ -254,11 +253,11 @@ public class Main : Base
 				// A song with no player hits has none failed: its accuracy is 100.
 				this.Song.Accuracy = count > 0 ? Mathf.Round(((count - failed) / count) * 100) : 100f;
 				CameraScript.ResetCamera();
-				CameraScript.SetState(5);
+				CameraScript.SetState(GAME_STATE_DRUMMER_RESULT);
 				PlayVoice(this.Song.Accuracy);
 			}
 		}
-		if (CameraScript.GetState () == 4 || CameraScript.GetState () == 2) {
+		if (CameraScript.GetState () == GAME_STATE_DRUMMER_GAME || CameraScript.GetState () == GAME_STATE_JAM) {
 			// With two or more touches, every touch that began this frame is raycast; a single
 			// touch falls through to the mouse button path.
 			if(Input.touchCount > 1){

@@ -32,7 +32,7 @@ public class Menu : Base {
             // The coroutine runs on the camera's MonoBehaviour, so it is started by name through
             // that script instead of from here.
             CameraScript.StartCoroutine("LoadNews");
-            CameraScript.SetState(14);
+            CameraScript.SetState(GAME_STATE_NEWS);
         }
         GUILayout.EndArea();
 
@@ -43,7 +43,7 @@ public class Menu : Base {
         if (GUILayout.Button(string.Empty, "concerts"))
         {
             CameraScript.StartCoroutine("LoadConcerts");
-            CameraScript.SetState(15);
+            CameraScript.SetState(GAME_STATE_CONCERTS);
         }
         GUILayout.EndArea();
 
@@ -53,7 +53,7 @@ public class Menu : Base {
         GUILayout.BeginArea(new Rect(0, CalcSize(792), Screen.width, CalcSize(346)));
         if (GUILayout.Button(string.Empty, "playground"))
         {
-            CameraScript.SetState(10);
+            CameraScript.SetState(GAME_STATE_PLAYGROUND);
         }
         GUILayout.EndArea();
 

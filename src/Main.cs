@@ -84,8 +84,8 @@ public class Main : Base
 			// Song beats per second, for example 120 bpm gives 2. It is used as a delay in seconds
 			// against CameraRotationTime.
 			song.WhispererTime = song.Bpm / 60f;
-			float Time = 0;
-			// Hit times accumulate across all measures; each chord advances Time once, by the
+			float time = 0;
+			// Hit times accumulate across all measures; each chord advances time once, by the
 			// duration of its first note.
 			foreach (XmlNode node in document.GetElementsByTagName("measure")) {
 				List<string> noteIds = new List<string>();
@@ -121,7 +121,7 @@ public class Main : Base
 										hit.Type = type;
 									}
 									if (subSubNode.Name.Equals ("duration")) {
-										hit.Time = Time;
+										hit.Time = time;
 										// Duration is divided by 256 and scaled by seconds per
 										// beat: at 120 bpm, a duration of 256 adds 0.5 s.
 										timeIncrement = int.Parse(subSubNode.InnerText) / 256f * (60f / song.Bpm);
@@ -143,7 +143,7 @@ public class Main : Base
 									song.Hits.Add(hit);
 								}
 								// Other notes in the same measure at the same x get the same start
-								// time but do not advance Time.
+								// time but do not advance time.
 								foreach (XmlNode subSubNode in node.ChildNodes) {
 									// The inner scan checks only the diamond notehead; x or arrow
 									// down noteheads on chord siblings keep their pitch type.
@@ -171,7 +171,7 @@ public class Main : Base
 														hit.Type = type;
 													}
 													if (subSubSubNode.Name.Equals ("duration")) {
-														hit.Time = Time;												
+														hit.Time = time;												
 													}
 													if (subSubSubNode.Name.Equals ("notehead") && subSubSubNode.InnerText == "diamond") {
 														hit.Type = CRASH;
@@ -184,7 +184,7 @@ public class Main : Base
 										}
 									}
 								}
-								Time += timeIncrement;
+								time += timeIncrement;
 								noteIds.Add(xId);
 							}
 						}
@@ -286,21 +286,21 @@ public class Main : Base
 
 	private void PlayVoice(float accuracy){
 		AudioClip clip = null;
-		// rando is 0 or 1, because the int overload of Range excludes its maximum, so each
+		// random is 0 or 1, because the int overload of Range excludes its maximum, so each
 		// accuracy band picks one of two adjacent clips.
-		int rando = int.Parse(UnityEngine.Random.Range (0, 2).ToString());
+		int random = UnityEngine.Random.Range (0, 2);
 		if(accuracy < 60){
 			// Accuracy bands map downward from index 2 or 1 at 90 and above to index 13 or 12
 			// below 60; VoiceSources needs at least 14 entries.
-			clip = VoiceSources[13 - rando];
+			clip = VoiceSources[13 - random];
 		} else if(accuracy < 70){
-			clip = VoiceSources[10 - rando];
+			clip = VoiceSources[10 - random];
 		} else if(accuracy < 80){
-			clip = VoiceSources[7 - rando];
+			clip = VoiceSources[7 - random];
 		} else if(accuracy < 90){
-			clip = VoiceSources[4 - rando];
+			clip = VoiceSources[4 - random];
 		} else {
-			clip = VoiceSources[2 - rando];
+			clip = VoiceSources[2 - random];
 		}
 		this.audio.clip = clip;
 		this.audio.Play ();
@@ -313,7 +313,7 @@ public class Main : Base
 			foreach (Hit hit in this.Song.Hits) {
 				// The first unplayed hit of this type within Accuracy seconds is taken, in list
 				// order rather than by nearest time.
-				if (Equals2DigitPrecision(hit.Time, time, Accuracy) && !hit.Played && hit.Type == type) {
+				if (EqualsWithinPrecision(hit.Time, time, Accuracy) && !hit.Played && hit.Type == type) {
 					bufferedHit = hit;
 					break;
 				}
@@ -323,7 +323,7 @@ public class Main : Base
 				// Multiplier rises by 0.1 per hit; rounding to one decimal keeps float steps from
 				// drifting, e.g. 1.3000001 becomes 1.3.
 				if (Multiplicator < MultiplicatorMax) {
-					Multiplicator += CHECK_COUNTDOWN;
+					Multiplicator += 0.1f;
 				}
 				Multiplicator = Mathf.Round (Multiplicator * 10f) / 10f;
 				HitsInARow++;
@@ -529,10 +529,9 @@ public class Main : Base
 	}
 
 	/// <summary>
-	/// Despite the name, precision is an absolute tolerance in seconds and the comparison is
-	/// strict.
+	/// Precision is an absolute tolerance in seconds and the comparison is strict.
 	/// </summary>
-	public static bool Equals2DigitPrecision(float left, float right, float precision) {
+	public static bool EqualsWithinPrecision(float left, float right, float precision) {
 		return Mathf.Abs(left - right) < precision;
 	}
 }

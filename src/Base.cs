@@ -128,7 +128,7 @@ public class Base : MonoBehaviour {
 			}
         }
 
-		return new Vector3(0, 0, 0);;
+		return new Vector3(0, 0, 0);
 	}
 	
 	// Funkce vraci true pokud je klikle na nebo tapne na mobilu.	

@@ -674,7 +674,7 @@ public class MainCamera : Base {
             {
                 for (int i = 0; i < NewsItems.Count; i++)
                 {
-                    JSONObject NewItem = NewsItems[i] as JSONObject;
+                    JSONObject NewItem = NewsItems[i];
                     // Only items that have a perex are listed.
                     if (NewItem["perex"].str != null)
                     {
@@ -700,7 +700,7 @@ public class MainCamera : Base {
                         // The preview keeps the first 100 characters. An ellipsis is added when
                         // the text is 100 characters or longer, so a 150-character perex shows 100
                         // characters plus "...", and a text of exactly 100 also gets "...".
-                        if (GUILayout.Button(NewItem["perex"].str.Substring(0, Math.Min(NewItem["perex"].str.Length, 100)) + (NewItem["perex"].str.Length >= 100f ? "..." : string.Empty), "placeName") && CanClick())
+                        if (GUILayout.Button(NewItem["perex"].str.Substring(0, Math.Min(NewItem["perex"].str.Length, 100)) + (NewItem["perex"].str.Length >= 100 ? "..." : string.Empty), "placeName") && CanClick())
                         {
                             this.NewItem = NewItem;
                             SetState(GAME_STATE_NEW);
@@ -931,7 +931,7 @@ public class MainCamera : Base {
                 ScrollVector = GUILayout.BeginScrollView(ScrollVector, GUILayout.Width(Screen.width), GUILayout.Height(Screen.height - (ConcertType == CONCERTS_MY ? CalcSize(115 + 215) : CalcSize(215f))));
                 for (int i = 0; i < ConcertsItems.Count; i++)
                 {
-                    JSONObject ConcertItem = ConcertsItems[i] as JSONObject;
+                    JSONObject ConcertItem = ConcertsItems[i];
                     GUILayout.BeginHorizontal();
                     GUILayout.Label("\uE600", "menuIcon");
                     GUILayout.BeginVertical();
@@ -2151,13 +2151,11 @@ public class MainCamera : Base {
     {
         // For example, 125.7 s truncates to 125, giving 2 minutes and 5 seconds, which is shown as
         // "2:05". Seconds are padded to two digits; minutes are not.
-        int GrabMins = (int)time / 60;
-        int MinusMins = (60 * GrabMins);
-        int GrabSec = (int)time - MinusMins;
+        int minutes = (int)time / 60;
+        int seconds = (int)time - 60 * minutes;
 
-        string GrabSecCnvt = (GrabSec < 10) ? "0" + GrabSec.ToString() : GrabSec.ToString();
-        string textTime = GrabMins + ":" + GrabSecCnvt;
-        return textTime;
+        string paddedSeconds = (seconds < 10) ? "0" + seconds.ToString() : seconds.ToString();
+        return minutes + ":" + paddedSeconds;
     }
     //================================
     protected override void Start()
@@ -2193,7 +2191,6 @@ public class MainCamera : Base {
         // through it.
         MainScript = this.Main.gameObject.GetComponent<Main>();
         ProfileName = PlayerPrefs.GetString("name");
-        int CityIndex = PlayerPrefs.GetInt("city");
         InstrumentVolume = PlayerPrefs.GetFloat("instrumentVolume");
         MusicVolume = PlayerPrefs.GetFloat("musicVolume");
 

@@ -76,24 +76,24 @@ public class Menu : Base {
                 GUILayout.BeginHorizontal();
                 // The date must be exactly yyyy-MM-dd or ParseExact throws and the rest of this
                 // frame's menu is not drawn; for example 2024-03-07 is shown as 7.3.2024.
-                DateTime date1 = DateTime.ParseExact(NewsItems[0]["date"].str, "yyyy-MM-dd", cs);
-                GUILayout.Label(string.Format("{0:d.M.yyyy}", date1), "menuDate");
+                DateTime date = DateTime.ParseExact(NewsItems[0]["date"].str, "yyyy-MM-dd", cs);
+                GUILayout.Label(string.Format("{0:d.M.yyyy}", date), "menuDate");
                 GUILayout.Label(NewsItems[0]["header"].str.ToUpper(), "placeName");
                 GUILayout.EndHorizontal();
             }
             if (NewsItems[1] != null)
             {
                 GUILayout.BeginHorizontal();
-                DateTime date1 = DateTime.ParseExact(NewsItems[1]["date"].str, "yyyy-MM-dd", cs);
-                GUILayout.Label(string.Format("{0:d.M.yyyy}", date1), "menuDate");
+                DateTime date = DateTime.ParseExact(NewsItems[1]["date"].str, "yyyy-MM-dd", cs);
+                GUILayout.Label(string.Format("{0:d.M.yyyy}", date), "menuDate");
                 GUILayout.Label(NewsItems[1]["header"].str.ToUpper(), "placeName");
                 GUILayout.EndHorizontal();
             }
             if (NewsItems[2] != null)
             {
                 GUILayout.BeginHorizontal();
-                DateTime date1 = DateTime.ParseExact(NewsItems[2]["date"].str, "yyyy-MM-dd", cs);
-                GUILayout.Label(string.Format("{0:d.M.yyyy}", date1), "menuDate");
+                DateTime date = DateTime.ParseExact(NewsItems[2]["date"].str, "yyyy-MM-dd", cs);
+                GUILayout.Label(string.Format("{0:d.M.yyyy}", date), "menuDate");
                 GUILayout.Label(NewsItems[2]["header"].str.ToUpper(), "placeName");
                 GUILayout.EndHorizontal();
             }
@@ -114,8 +114,8 @@ public class Menu : Base {
                 GUILayout.BeginHorizontal();
                 // Concerts use dateStart rather than date, with the same exact format rule as the
                 // news items.
-                DateTime date1 = DateTime.ParseExact(ConcertsItems[0]["dateStart"].str, "yyyy-MM-dd", cs);
-                GUILayout.Label(string.Format("{0:d.M.yyyy}", date1), "menuDate");
+                DateTime date = DateTime.ParseExact(ConcertsItems[0]["dateStart"].str, "yyyy-MM-dd", cs);
+                GUILayout.Label(string.Format("{0:d.M.yyyy}", date), "menuDate");
                 GUILayout.BeginVertical();
                 GUILayout.Label(ConcertsItems[0]["place"].str.ToUpper(), "placeName"); 
                 GUILayout.EndVertical();
@@ -124,8 +124,8 @@ public class Menu : Base {
             if (ConcertsItems[1] != null)
             {
                 GUILayout.BeginHorizontal();
-                DateTime date1 = DateTime.ParseExact(ConcertsItems[1]["dateStart"].str, "yyyy-MM-dd", cs);
-                GUILayout.Label(string.Format("{0:d.M.yyyy}", date1), "menuDate");
+                DateTime date = DateTime.ParseExact(ConcertsItems[1]["dateStart"].str, "yyyy-MM-dd", cs);
+                GUILayout.Label(string.Format("{0:d.M.yyyy}", date), "menuDate");
                 GUILayout.BeginVertical();
                 GUILayout.Label(ConcertsItems[1]["place"].str.ToUpper(), "placeName"); 
                 GUILayout.EndVertical();
@@ -134,8 +134,8 @@ public class Menu : Base {
             if (ConcertsItems[2] != null)
             {
                 GUILayout.BeginHorizontal();
-                DateTime date1 = DateTime.ParseExact(ConcertsItems[2]["dateStart"].str, "yyyy-MM-dd", cs);
-                GUILayout.Label(string.Format("{0:d.M.yyyy}", date1), "menuDate");
+                DateTime date = DateTime.ParseExact(ConcertsItems[2]["dateStart"].str, "yyyy-MM-dd", cs);
+                GUILayout.Label(string.Format("{0:d.M.yyyy}", date), "menuDate");
                 GUILayout.BeginVertical();
                 GUILayout.Label(ConcertsItems[2]["place"].str.ToUpper(), "placeName"); 
                 GUILayout.EndVertical();
